@@ -35,7 +35,7 @@ namespace UnityEngine
     public static class Engine
     {
         static int frame;
-        public static double time => frame / 60.0;
+        static double time => frame / 60.0;
         internal static List<GameObject> objects = new List<GameObject>();
         internal static List<(IEnumerator routine, double due)> routines = new List<(IEnumerator, double)>();
 
@@ -185,7 +185,7 @@ namespace UnityEngine
         public static void DeleteAll() => values.Clear();
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Stationary, Ended }
 
     public struct Touch
     {
