@@ -95,7 +95,7 @@ public static class Program
     public static object Field(string name) => typeof(Control).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic)
         .GetValue(GameObject.Find("Rocket").GetComponent<Control>());
 
-    static string Text(string name) => GameObject.Find(name).GetComponent<Text>().text;
+    public static string Text(string name) => GameObject.Find(name).GetComponent<Text>().text;
     static Vector3 At(string name) => GameObject.Find(name).transform.position;
 
     static void Achievements() => Console.WriteLine("   achievements: " + string.Join(", ", Social.reported.Keys)

@@ -45,7 +45,8 @@ namespace UnityEngine
             {
                 frame++;
                 var etkin = objects.Where(o => o.activeInHierarchy).ToList();
-                foreach (var b in etkin.SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(b => !b.started).ToList())
+                var behaviours = etkin.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
+                foreach (var b in behaviours.Where(b => !b.started))
                 {
                     b.started = true;
                     b.Call("Start");
@@ -56,7 +57,7 @@ namespace UnityEngine
                     rb.transform.position += new Vector3(rb.velocity.x / 60, rb.velocity.y / 60, 0);
                     rb.transform.Rotate(new Vector3(0, 0, rb.angularVelocity / 60));
                 }
-                foreach (var b in etkin.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList())
+                foreach (var b in behaviours)
                     b.Call("Update");
                 foreach (var r in routines.Where(r => r.due <= time + 1e-5).ToList())
                 {

@@ -18,7 +18,6 @@ public class GameTests
     static GameObject Rocket => GameObject.Find("Rocket");
     static Rigidbody2D Rb => Rocket.GetComponent<Rigidbody2D>();
     static float Meter => GameObject.Find("Gasoline_Meter").GetComponent<Image>().fillAmount;
-    static string Text(string name) => GameObject.Find(name).GetComponent<Text>().text;
     static void Trigger(string name) => Rocket.SendMessage("OnTriggerEnter2D", GameObject.Find(name).GetComponent<Collider2D>());
     static void Hit(string name) => Rocket.SendMessage("OnCollisionEnter2D", new Collision2D { gameObject = GameObject.Find(name) });
 
@@ -57,9 +56,9 @@ public class GameTests
     {
         Engine.Frames(2);
         Program.Click("ENG");
-        Assert.StartsWith("You are a captain", Text("HTPAciklama"));
+        Assert.StartsWith("You are a captain", Program.Text("HTPAciklama"));
         Program.Click("TR");
-        Assert.StartsWith("Aşağıdaki roketin", Text("HTPAciklama"));
+        Assert.StartsWith("Aşağıdaki roketin", Program.Text("HTPAciklama"));
         Program.Click("Close");
         Assert.Null(GameObject.Find("HowtoPlayPAnel"));
     }
@@ -120,7 +119,7 @@ public class GameTests
         }
         Engine.Frames(10);
         Assert.Equal(last, GameObject.Find("Main Camera").transform.position.y);
-        Assert.Equal("Score :" + System.Convert.ToInt32(top + 5), Text("Skor"));
+        Assert.Equal("Score :" + System.Convert.ToInt32(top + 5), Program.Text("Skor"));
     }
 
     [Fact]
@@ -172,8 +171,8 @@ public class GameTests
         Engine.Frames(5);
         Program.Hold(500, 1);
         Assert.Equal(0, Rb.gravityScale);
-        Assert.Equal("High Score : 5", Text("highScore"));
-        Assert.Equal("Score : 5", Text("CrScore"));
+        Assert.Equal("High Score : 5", Program.Text("highScore"));
+        Assert.Equal("Score : 5", Program.Text("CrScore"));
         Assert.Equal(5, PlayerPrefs.GetInt("HighScore"));
         Assert.Equal(5, PlayerPrefs.GetInt("para"));
         Assert.Equal(1, GameObject.Find("Canvas").GetComponent<Reklam>().shown);
@@ -198,8 +197,8 @@ public class GameTests
         PlayerPrefs.SetInt("HighScore", 50);
         Engine.Frames(1);
         LeaveRoute();
-        Assert.Equal("High Score : 50", Text("highScore"));
-        Assert.Equal("Score : 5", Text("CrScore"));
+        Assert.Equal("High Score : 50", Program.Text("highScore"));
+        Assert.Equal("Score : 5", Program.Text("CrScore"));
         Assert.Equal(50, PlayerPrefs.GetInt("HighScore"));
     }
 
